@@ -70,18 +70,10 @@ namespace KNmMcerdBD
 					return (AS_Apply);
 				}
 			}
-			catch (TimeoutException)
+			catch (TimeoutException ex)
 			{
 				InicializaServer();
-				object AS_Apply = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-				if (AS_Apply == null)
-				{
-					return DBNull.Value;
-				}
-				else
-				{
-					return (AS_Apply);
-				}
+				throw new COMException(ex.GetType().FullName + Message);
 			}
 			catch (Exception ex)
 			{
@@ -299,13 +291,13 @@ namespace KNmMcerdBD
 			{
                 p_data_out = 0;
                 p_txtError = ex.Message;
-				return 0;
+				return 1;
 			}
 			catch (TimeoutException ex)
 			{
 				p_data_out = 0;
 				p_txtError = ex.Message;
-				return 0;
+				return 1;
 			}
 			catch (Exception ex)
 			{
@@ -502,14 +494,10 @@ namespace KNmMcerdBD
 				pDataOUT = item_out;
 				return resp;
 			}
-			catch (TimeoutException)
+			catch (TimeoutException ex)
 			{
 				InicializaServer(); 
-				object[] item_in = (object[])pDataIN;
-				object[] item_out;
-				int resp = com.EjecutarSQL(item_in, out item_out, out pStError);
-				pDataOUT = item_out;
-				return resp;
+				throw new COMException(ex.GetType().FullName + "  " + Message);
 			}
 			catch (Exception ex)
 			{

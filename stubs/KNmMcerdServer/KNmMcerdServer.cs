@@ -22,7 +22,7 @@ namespace KNmMcerdServer
 		public static ServiceHost Iniciar(string host, string port)
 		{
 			ServiceHost sh = new ServiceHost(typeof(KNmMcerdServer));
-			sh.AddServiceEndpoint(typeof(IKNmMcerdWCF), new NetTcpBinding(SecurityMode.None), "net.tcp://" + host + ":" + port + "/KNmMcerdWCF");
+			sh.AddServiceEndpoint(typeof(IKNmMcerdWCF), new NetTcpBinding(SecurityMode.Transport), "net.tcp://" + host + ":" + port + "/KNmMcerdWCF");
 			sh.Open();
 			return sh;
 		}

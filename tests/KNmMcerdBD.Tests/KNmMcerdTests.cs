@@ -70,6 +70,8 @@ namespace KNmMcerdBD.Tests
 				Assert.Equal(new object[] { "juan" }, datos);
 				Assert.Equal(1, kn.ProgramLogin(new object[] { "" }, out datos, out error));
 				Assert.Equal("Usuario requerido", error);
+				servidor.Reiniciar();
+				Assert.Equal(1, kn.ProgramLogin(new object[] { "juan" }, out datos, out error));
 			}
 		}
 
@@ -136,7 +138,11 @@ namespace KNmMcerdBD.Tests
 				kn.AS_ApplyUpdates("Turnos", "t1", 0, out cuenta, ref owner);
 				servidor.Reiniciar();
 				Assert.Equal("t1", Registros(kn, "Turnos"));
+				// Mono entrega el reinicio como TimeoutException: se reconecta, pero no se reenvia lo que el servidor pudo ya aplicar.
 				servidor.Reiniciar();
+				Assert.Throws<COMException>(() => kn.AS_ApplyUpdates("Turnos", "t2", 0, out cuenta, ref owner));
+				servidor.Reiniciar();
+				Assert.Throws<COMException>(() => kn.EjecutarSQL(new object[] { "select 2" }, out datos, out error));
 				Assert.Equal(0, kn.EjecutarSQL(new object[] { "select 2" }, out datos, out error));
 				Assert.Equal("ana", ((object[])datos)[1]);
 			}
