@@ -7,7 +7,7 @@ namespace KNmMcerdBD
     [Guid("562F1B19-A4D5-4569-94CA-D05350406479")]
     public interface IKNmMcerd
     {
-        void Set_Appserver(string valueA,string valueB);
+        void Set_Appserver(string servidor, string puerto);
 
         int ProgramLogin(object p_data_in, out object p_data_out, out string p_txtError);
 

@@ -18,8 +18,8 @@ namespace KNmMcerdBD
 		private object g_data_in;
 		private object g_data_out;
 		private string g_Txterror;
-        private string g_valueA;
-        private string g_valueB;
+        private string g_servidor;
+        private string g_puerto;
 		string Message = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
 		#endregion
 
@@ -27,7 +27,7 @@ namespace KNmMcerdBD
 
 		private void InicializaServer()
 		{
-			Set_Appserver(g_valueA,g_valueB);
+			Set_Appserver(g_servidor,g_puerto);
 			if (ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1)
 			{
 				throw new COMException(g_Txterror);
@@ -265,11 +265,11 @@ namespace KNmMcerdBD
 			}
 		}
  	
-        public void Set_Appserver(string valueA, string valueB)
+        public void Set_Appserver(string servidor, string puerto)
         {
-            g_valueA = valueA;
-            g_valueB = valueB;
-            com = new ServiceWrapper<KNmMcerdBD.ServiceReference.IKNmMcerdWCF>(valueA, valueB).Channel;
+            g_servidor = servidor;
+            g_puerto = puerto;
+            com = new ServiceWrapper<KNmMcerdBD.ServiceReference.IKNmMcerdWCF>(servidor, puerto).Channel;
         }
 
         public int ProgramLogin(object p_data_in, out object p_data_out, out string p_txtError)
