@@ -39,17 +39,17 @@ namespace KNmMcerdBD
 		
 		public object AS_ApplyUpdates(string ProviderName, object Delta, int MaxErrors, out int ErrorCount, ref object OwnerData)
 		{ 
-			object ss;
+			object resp;
 			try
 			{
-				ss = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-				if (ss == null)
+				resp = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
+				if (resp == null)
 				{
 					return DBNull.Value;
 				}
 				else
 				{
-					return (ss);
+					return resp;
 					
 				}
 			}
@@ -60,14 +60,14 @@ namespace KNmMcerdBD
 			catch (CommunicationException)
 			{
 				InicializaServer();
-				object AS_Apply = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-				if (AS_Apply == null)
+				resp = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
+				if (resp == null)
 				{
 					return DBNull.Value;
 				}
 				else
 				{
-					return (AS_Apply);
+					return resp;
 				}
 			}
 			catch (TimeoutException ex)
@@ -101,12 +101,12 @@ namespace KNmMcerdBD
 				obj[0] = Params;
 			}
 
-            object AS_GetRecords;
+            object resp;
             try
             {
-                AS_GetRecords = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref obj, ref OwnerData);
+                resp = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref obj, ref OwnerData);
                 Params = "";
-                return AS_GetRecords;
+                return resp;
             }
 			catch (FaultException ex)
 			{
@@ -115,16 +115,16 @@ namespace KNmMcerdBD
 			catch (CommunicationException)
 			{
 				InicializaServer();
-				AS_GetRecords = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref obj, ref OwnerData);
+				resp = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref obj, ref OwnerData);
 				Params = "";
-				return AS_GetRecords;
+				return resp;
 			}
 			catch (TimeoutException)
 			{
 				InicializaServer();
-				AS_GetRecords = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref obj, ref OwnerData);
+				resp = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref obj, ref OwnerData);
 				Params = "";
-				return AS_GetRecords;
+				return resp;
 			}
 			catch (Exception ex)
 			{
@@ -420,12 +420,10 @@ namespace KNmMcerdBD
 
 		public int GenerarRMT(object pDataIN)
 		{
-			int resp;
 			try
 			{
 				object[] item_in = (object[])pDataIN;
-				resp = com.GenerarRMT(item_in);
-				return resp;
+				return com.GenerarRMT(item_in);
 			}
 			catch (FaultException ex)
 			{
